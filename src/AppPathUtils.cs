@@ -15,10 +15,11 @@ namespace SolmeBex
 
         private static string GetUserAppDataPath()
         {
-            var assembly = Assembly.GetEntryAssembly();
+            // The add-in's own assembly: an add-in is never the entry assembly, its host is.
+            var assembly = typeof(AppPathUtils).Assembly;
             var type = typeof(AssemblyCompanyAttribute);
-            // Throws when the entry assembly has no AssemblyCompany attribute, and because this
-            // runs from a static initializer, any use of the class then fails.
+            // Throws when the assembly has no AssemblyCompany attribute, and because this runs
+            // from a static initializer, any use of the class then fails.
             var attribute = (AssemblyCompanyAttribute)(assembly.GetCustomAttributes(type, false))[0];
             var companyName = attribute.Company;
             // "Dev" is appended straight to the assembly name with no separator, e.g.

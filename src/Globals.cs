@@ -4,6 +4,8 @@ namespace SolmeBex
     [System.CodeDom.Compiler.GeneratedCode("Microsoft.VisualStudio.Tools.Office.ProgrammingModel.dll", "14.0.0.0")]
     internal sealed partial class Globals
     {
+        private static ThisAddIn _ThisAddIn;
+        private static Microsoft.Office.Tools.Outlook.Factory _factory;
         private static ThisRibbonCollection _ThisRibbonCollection;
         private static ThisFormRegionCollection _ThisFormRegionCollection;
 

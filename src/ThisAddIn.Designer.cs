@@ -27,8 +27,10 @@ namespace SolmeBex
         /// </summary>
         [Microsoft.Office.Tools.Outlook.FormRegionMessageClassAttribute(Microsoft.Office.Tools.Outlook.FormRegionMessageClassAttribute.Appointment)]
         [Microsoft.Office.Tools.Outlook.FormRegionNameAttribute("SolmeBex.FRMeetingCfg")]
-        public partial class FRMeetingCfgFactory
+        public partial class FRMeetingCfgFactory : Microsoft.Office.Tools.Outlook.IFormRegionFactory
         {
+            private Microsoft.Office.Tools.Outlook.FormRegionManifest _Manifest;
+
             /// <summary>
             ///    Occurs before the form region is initialized.
             /// </summary>
@@ -118,6 +120,11 @@ namespace SolmeBex
         #region Windows Form Designer generated code
 
         /// <summary>
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary>
         /// Required method for Designer support - do not modify
         /// the contents of this method with the code editor.
         /// </summary>
@@ -183,6 +190,8 @@ namespace SolmeBex
         }
 
         #endregion
+
+        private System.Windows.Forms.Button button1;
     }
 
     public partial class MailRibbon : Microsoft.Office.Tools.Ribbon.RibbonBase
@@ -206,6 +215,11 @@ namespace SolmeBex
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// 必需的设计器变量。
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
 
         /// <summary> 
         /// 清理所有正在使用的资源。
@@ -285,6 +299,11 @@ namespace SolmeBex
         }
 
         #endregion
+
+        internal Microsoft.Office.Tools.Ribbon.RibbonTab tabMail;
+        internal Microsoft.Office.Tools.Ribbon.RibbonGroup group1;
+        internal Microsoft.Office.Tools.Ribbon.RibbonButton btnArrange;
+        internal Microsoft.Office.Tools.Ribbon.RibbonButton btnStartMeeting;
     }
 
     public partial class AppointmentRibbon : Microsoft.Office.Tools.Ribbon.RibbonBase
@@ -306,6 +325,11 @@ namespace SolmeBex
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// 必需的设计器变量。
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
 
         /// <summary> 
         /// 清理所有正在使用的资源。
@@ -387,5 +411,37 @@ namespace SolmeBex
         }
 
         #endregion
+
+        internal Microsoft.Office.Tools.Ribbon.RibbonTab tabAppointment;
+        internal Microsoft.Office.Tools.Ribbon.RibbonGroup group1;
+        internal Microsoft.Office.Tools.Ribbon.RibbonButton cancelMettingBtn;
+        internal Microsoft.Office.Tools.Ribbon.RibbonButton mettingOptionsBtn;
+    }
+
+    /// <summary>
+    /// The generated part of the add-in: the host hands in its Factory and, at initialisation, its
+    /// Application.
+    /// </summary>
+    [System.CodeDom.Compiler.GeneratedCode("Microsoft.VisualStudio.Tools.Office.ProgrammingModel.dll", "14.0.0.0")]
+    public sealed partial class ThisAddIn : Microsoft.Office.Tools.Outlook.OutlookAddInBase
+    {
+        internal Microsoft.Office.Interop.Outlook.Application Application;
+
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public ThisAddIn(global::Microsoft.Office.Tools.Outlook.Factory factory)
+            : base(factory)
+        {
+            Globals.Factory = factory;
+        }
+
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        protected override void Initialize()
+        {
+            base.Initialize();
+            this.Application = this.GetHostItem<Microsoft.Office.Interop.Outlook.Application>("Application");
+            Globals.ThisAddIn = this;
+            this.Startup += new System.EventHandler(this.ThisAddIn_Startup);
+            this.Shutdown += new System.EventHandler(this.ThisAddIn_Shutdown);
+        }
     }
 }

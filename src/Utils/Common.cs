@@ -136,6 +136,7 @@ namespace SolmeBex.Utils
         public static DateTime GetLastHalfHour(DateTime dt)
         {
             DateTime lastTime = DateTime.Now;
+            dt = dt.AddTicks(-(dt.Ticks % TimeSpan.TicksPerMinute));
             if (dt.Minute < 30)
             {
                 lastTime = dt.AddMinutes(30 - dt.Minute);
