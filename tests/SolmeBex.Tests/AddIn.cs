@@ -102,6 +102,7 @@ namespace SolmeBex.Tests
         public static string AnswerMessageBox(DialogResult answer = DialogResult.OK)
         {
             Form box = WaitFor(() => OpenForms<Form>().FirstOrDefault(form => form.GetType().Name == "MessageBoxForm" && form.Visible));
+            // Mono's message box keeps its text in this field.
             var text = (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
             box.Invoke((MethodInvoker)(() => box.DialogResult = answer));
             return text;
