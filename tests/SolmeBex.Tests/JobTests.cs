@@ -60,6 +60,17 @@ namespace SolmeBex.Tests
         }
 
         [Fact]
+        public void CancelMeetingClosesTheMeetingItemAfterAskingToSave()
+        {
+            AddIn.SignIn();
+            Inspector inspector = AddIn.Arrange();
+            AddIn.Click(inspector, "取消会议");
+
+            Assert.Equal("是否保存对此项目所做的更改?", AddIn.AnswerMessageBox(DialogResult.No));
+            AddIn.WaitFor(() => inspector.IsDisposed);
+        }
+
+        [Fact]
         public void StartMeetingClosesTheWaitDialogOnTheAnswer()
         {
             AddIn.SignIn();
