@@ -27,10 +27,11 @@ namespace SolmeBex
 
         private void ThisAddIn_Startup(object sender, System.EventArgs e)
         {
-            Common.CheckLogPath(AppPathUtils.GetLogDir());
+            string logDir = AppPathUtils.GetLogDir();
+            Common.CheckLogPath(logDir);
             var appender = new log4net.Appender.FileAppender
             {
-                File = Path.Combine(AppPathUtils.GetLogDir(), "SolmeBex.log"),
+                File = Path.Combine(logDir, "SolmeBex.log"),
                 Layout = new log4net.Layout.PatternLayout("%date [%thread] %-5level %logger - %message%newline")
             };
             appender.ActivateOptions();

@@ -43,21 +43,19 @@ namespace Microsoft.Office.Tools.Ribbon
     }
 
     /// <summary>
-    /// Where a group goes beside Outlook's own; the stand-in has no groups of its own, so it only
-    /// keeps it.
+    /// Where a group goes beside Outlook's own. The stand-in has no groups of its own to place it
+    /// beside, so every position is the same.
     /// </summary>
     public class RibbonPosition
     {
-        internal string Before, After;
-
         public RibbonPosition BeforeOfficeId(string officeId)
         {
-            return new RibbonPosition { Before = officeId };
+            return this;
         }
 
         public RibbonPosition AfterOfficeId(string officeId)
         {
-            return new RibbonPosition { After = officeId };
+            return this;
         }
     }
 
