@@ -27,6 +27,7 @@ namespace SolmeBex.Tests
         private const string CommandKey = @"SOFTWARE\Classes\torrera\shell\open\command";
         private static readonly string AccountPath = Path.Combine(Path.GetTempPath(), "solmebex-tests-account.json");
         private static readonly StringWriter printed = new StringWriter();
+        private static readonly TextWriter printing = TextWriter.Synchronized(printed);
 
         public static readonly Explorer Explorer;
 
@@ -38,7 +39,7 @@ namespace SolmeBex.Tests
             outlook.SetApartmentState(ApartmentState.STA);
             outlook.Start();
             Explorer = WaitFor(() => OpenForms<Explorer>().FirstOrDefault(explorer => explorer.IsHandleCreated));
-            Console.SetOut(TextWriter.Synchronized(printed));
+            Console.SetOut(printing);
         }
 
         /// <summary>
@@ -46,7 +47,12 @@ namespace SolmeBex.Tests
         /// </summary>
         public static string Printed
         {
-            get { return printed.ToString(); }
+            get
+            {
+                // The synchronized writer locks on itself while it writes.
+                lock (printing)
+                    return printed.ToString();
+            }
         }
 
         public static void SignIn(string userName = "张三", string number = Number, string shareUrl = ShareUrl, string pstnNumber = PstnNumber)
