@@ -308,7 +308,7 @@ namespace SolmeBex
 
     public partial class AppointmentRibbon : Microsoft.Office.Tools.Ribbon.RibbonBase
     {
-        private void Ribbon1_Load(object sender, Microsoft.Office.Tools.Ribbon.RibbonUIEventArgs e)
+        private void AppointmentRibbon_Load(object sender, Microsoft.Office.Tools.Ribbon.RibbonUIEventArgs e)
         {
         }
 
@@ -401,7 +401,7 @@ namespace SolmeBex
             this.Name = "AppointmentRibbon";
             this.RibbonType = "Microsoft.Outlook.Appointment, Microsoft.Outlook.Explorer";
             this.Tabs.Add(this.tabAppointment);
-            this.Load += new Microsoft.Office.Tools.Ribbon.RibbonUIEventHandler(this.Ribbon1_Load);
+            this.Load += new Microsoft.Office.Tools.Ribbon.RibbonUIEventHandler(this.AppointmentRibbon_Load);
             this.tabAppointment.ResumeLayout(false);
             this.tabAppointment.PerformLayout();
             this.group1.ResumeLayout(false);

@@ -14,7 +14,7 @@ namespace SolmeBex
             get { return this.GetRibbon<MailRibbon>(); }
         }
 
-        internal AppointmentRibbon Ribbon1
+        internal AppointmentRibbon AppointmentRibbon
         {
             get { return this.GetRibbon<AppointmentRibbon>(); }
         }
