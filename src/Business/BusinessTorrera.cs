@@ -19,7 +19,7 @@ namespace SolmeBex.Business
 
     {
         private static ILog log = LogManager.GetLogger(typeof(BusinessTorrera).Name);
-        public static string EXIT_KAYWORD = "exit";
+        public static string EXIT_KEYWORD = "exit";
         public static string TYPE_SOLMEBEX = "SolmeBex";
         private static BusinessTorrera businessTorrera = null;
         public static CreateMeetingCallbackFunction createMeetingFunc = null;

@@ -159,12 +159,12 @@ namespace SolmeBex.Service.MySocket
                         int recvBytes = mDataSocket.Receive(buffer);
                         if (recvBytes > 0)
                         {
-                            string strDataFromTorreRa = Encoding.UTF8.GetString(buffer, 0, recvBytes);
+                            string strDataFromTorrera = Encoding.UTF8.GetString(buffer, 0, recvBytes);
 
-                            log.Info("---Tcp Socket---: client recv data: " + strDataFromTorreRa);
+                            log.Info("---Tcp Socket---: client recv data: " + strDataFromTorrera);
 
                             //解析数据并判断类型
-                            NamedPipeProtocol namedPipeProtocol = (NamedPipeProtocol)JsonUtil.toObject2(strDataFromTorreRa.ToString(), typeof(NamedPipeProtocol));
+                            NamedPipeProtocol namedPipeProtocol = (NamedPipeProtocol)JsonUtil.toObject2(strDataFromTorrera, typeof(NamedPipeProtocol));
                             // A reply that fails to parse, or has no type, throws here and drops
                             // the connection through the catch below.
                             if (namedPipeProtocol.type.Equals(BusinessTorrera.TYPE_SOLMEBEX))

@@ -72,11 +72,11 @@ namespace VellaLix.Utils.Common
             Object oj = null;
             try
             {
-                DataContractJsonSerializer deseralizer = new DataContractJsonSerializer(type);
+                DataContractJsonSerializer deserializer = new DataContractJsonSerializer(type);
 
                 using (MemoryStream msm = new MemoryStream(Encoding.UTF8.GetBytes(text)))
                 {
-                    oj = deseralizer.ReadObject(msm);
+                    oj = deserializer.ReadObject(msm);
                 }
             }
             catch (Exception e)
