@@ -24,8 +24,7 @@ namespace SolmeBex
             var companyName = attribute.Company;
             // "Dev" is appended straight to the assembly name with no separator, e.g.
             // %APPDATA%\Company\AppDev.
-            string userAppPath = Path.Combine(Path.Combine(System.Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), companyName), assembly.GetName().Name)+ DevPostfix;
-            return userAppPath;
+            return Path.Combine(Path.Combine(System.Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), companyName), assembly.GetName().Name)+ DevPostfix;
         }
 
         public static string GetAppDataPath()

@@ -63,7 +63,7 @@ namespace SolmeBex.Business
             else if (msg.subtype.Equals(MessageType.GetShareInfo))
             {
                 var jsonResult = JsonUtil.toObject(msg.data, typeof(ScheduleMeetingResult)) as ScheduleMeetingResult;
-                var appointmentParam = new SolmeBex.Beans.AppointmentPARAM();
+                var appointmentParam = new AppointmentPARAM();
                 appointmentParam.meetingUrl = jsonResult.shareInfo.shareUrl;
                 appointmentParam.phoneMeetingNum = jsonResult.shareInfo.pstnNumber;
                 appointmentParam.cloudMeetingNum = jsonResult.shareInfo.number;

@@ -135,7 +135,7 @@ namespace SolmeBex.Utils
         //获取最近的半点或整点
         public static DateTime GetLastHalfHour(DateTime dt)
         {
-            DateTime lastTime = DateTime.Now;
+            DateTime lastTime;
             dt = dt.AddTicks(-(dt.Ticks % TimeSpan.TicksPerMinute));
             if (dt.Minute < 30)
             {
