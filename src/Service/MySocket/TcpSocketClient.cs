@@ -39,7 +39,7 @@ namespace SolmeBex.Service.MySocket
         private string ipAddr = "127.0.0.1";
         private int listenPort = 10001;
         /// <summary>
-        /// 1 MiB per Receive; each Receive is parsed as exactly one whole JSON message.
+        /// 1 MiB per Receive; a Receive may hold several JSON messages, or part of one.
         /// </summary>
         private int bufferSize = 1048576;
 
@@ -75,12 +75,14 @@ namespace SolmeBex.Service.MySocket
         }
 
         /// <summary>
-        /// Join waits until the thread leaves Connect or Receive. mThreadRun is never set back to
-        /// true, so a later Init starts a thread that exits at once.
+        /// Closing the socket first ends a waiting Receive, so Join returns once the thread leaves
+        /// Connect. mThreadRun is never set back to true, so a later Init starts a thread that exits
+        /// at once.
         /// </summary>
         public void UnInit()
         {
             mThreadRun = false;
+            mDataSocket?.Close();
             if (mThread != null)
             {
                 mThread.Join();
@@ -118,7 +120,7 @@ namespace SolmeBex.Service.MySocket
                 }
                 else
                 {
-                    DataCache.Enqueue(dataStr);
+                    lock (DataCache) DataCache.Enqueue(dataStr);
                     // Blocks until the launched client is idle.
                     if (AppHelper.getInstance().StartTorreraApp() != 0)
                     {
@@ -129,6 +131,8 @@ namespace SolmeBex.Service.MySocket
             catch (Exception e)
             {
                 log.Error("SendData Exception : " + e.Message);
+                // Not sent: it waits for the next connect, as when disconnected.
+                lock (DataCache) DataCache.Enqueue(dataStr);
             }
 
             return ret;
@@ -152,6 +156,9 @@ namespace SolmeBex.Service.MySocket
                     if (mThreadRun && mDataSocket.Connected)
                         ClearCache();
 
+                    // A character or a message split across reads is kept for the next read.
+                    Decoder decoder = Encoding.UTF8.GetDecoder();
+                    string received = "";
                     while (mThreadRun && mDataSocket.Connected)
                     {
                         byte[] buffer = new byte[bufferSize];
@@ -159,18 +166,48 @@ namespace SolmeBex.Service.MySocket
                         int recvBytes = mDataSocket.Receive(buffer);
                         if (recvBytes > 0)
                         {
-                            string strDataFromTorrera = Encoding.UTF8.GetString(buffer, 0, recvBytes);
+                            char[] chars = new char[decoder.GetCharCount(buffer, 0, recvBytes)];
+                            decoder.GetChars(buffer, 0, recvBytes, chars, 0);
+                            string strDataFromTorrera = new string(chars);
 
                             log.Info("---Tcp Socket---: client recv data: " + strDataFromTorrera);
 
-                            //解析数据并判断类型
-                            NamedPipeProtocol namedPipeProtocol = (NamedPipeProtocol)JsonUtil.toObject2(strDataFromTorrera, typeof(NamedPipeProtocol));
-                            // A reply that fails to parse, or has no type, throws here and drops
-                            // the connection through the catch below.
-                            if (namedPipeProtocol.type.Equals(BusinessTorrera.TYPE_SOLMEBEX))
+                            // Each whole JSON object received is one message.
+                            received += strDataFromTorrera;
+                            int depth = 0, start = 0;
+                            bool inString = false;
+                            for (int i = 0; i < received.Length; i++)
                             {
-                                BusinessTorrera.OutlookPluginMessageProc(namedPipeProtocol);
+                                if (inString)
+                                {
+                                    if (received[i] == '\\')
+                                        i++;
+                                    else if (received[i] == '"')
+                                        inString = false;
+                                }
+                                else if (received[i] == '"')
+                                    inString = true;
+                                else if (received[i] == '{')
+                                    depth++;
+                                else if (received[i] == '}' && --depth == 0)
+                                {
+                                    //解析数据并判断类型
+                                    NamedPipeProtocol namedPipeProtocol = (NamedPipeProtocol)JsonUtil.toObject2(received.Substring(start, i + 1 - start), typeof(NamedPipeProtocol));
+                                    // A reply that fails to parse, or has no type, throws here and drops
+                                    // the connection through the catch below.
+                                    if (namedPipeProtocol.type.Equals(BusinessTorrera.TYPE_SOLMEBEX))
+                                    {
+                                        BusinessTorrera.OutlookPluginMessageProc(namedPipeProtocol);
+                                    }
+                                    start = i + 1;
+                                }
                             }
+                            received = received.Substring(start);
+                        }
+                        else
+                        {
+                            // The app closed its side: closing ours ends this loop, to connect again.
+                            mDataSocket.Close();
                         }
 
                         Thread.Sleep(10);
@@ -190,15 +227,19 @@ namespace SolmeBex.Service.MySocket
 
         public void ClearCache()
         {
-            if (this.DataCache.Count > 0)
+            lock (this.DataCache)
             {
-                // Each dequeued message is removed before sending; the queue stops draining at the
-                // first send that writes nothing.
-                if (this.mDataSocket.Send(Encoding.UTF8.GetBytes(this.DataCache.Dequeue())) > 0)
+                if (this.DataCache.Count > 0)
                 {
-                    ClearCache();
+                    // A message leaves the queue only once it is sent; the queue stops draining at
+                    // the first send that writes nothing or throws.
+                    if (this.mDataSocket.Send(Encoding.UTF8.GetBytes(this.DataCache.Peek())) > 0)
+                    {
+                        this.DataCache.Dequeue();
+                        ClearCache();
+                    }
+                    Thread.Sleep(100);
                 }
-                Thread.Sleep(100);
             }
         }
     }
