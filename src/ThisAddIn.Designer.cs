@@ -314,7 +314,7 @@ namespace SolmeBex
 
         private void cancelMettingBtn_Click(object sender, Microsoft.Office.Tools.Ribbon.RibbonControlEventArgs e)
         {
-            Globals.ThisAddIn.Application.ActiveInspector().Close(Microsoft.Office.Interop.Outlook.OlInspectorClose.olPromptForSave);
+            (this.Context as Microsoft.Office.Interop.Outlook.Inspector)?.Close(Microsoft.Office.Interop.Outlook.OlInspectorClose.olPromptForSave);
         }
 
         private void mettingOptionsBtn_Click(object sender, Microsoft.Office.Tools.Ribbon.RibbonControlEventArgs e)

@@ -140,7 +140,7 @@ namespace Microsoft.Office.Tools.Ribbon
 
     /// <summary>
     /// A ribbon of the add-in. The host makes one of each ribbon class per window and keeps those
-    /// whose RibbonType names the window.
+    /// whose RibbonType names the window, its Context.
     /// </summary>
     public class RibbonBase : RibbonComponent
     {
@@ -151,6 +151,7 @@ namespace Microsoft.Office.Tools.Ribbon
 
         public RibbonFactory Factory { get; }
         public string RibbonType { get; set; }
+        public object Context { get; internal set; }
         public IList<RibbonTab> Tabs { get; } = new List<RibbonTab>();
 
         public event RibbonUIEventHandler Load;

@@ -28,6 +28,7 @@ namespace Microsoft.Office.Interop.Outlook
                 if (!ribbon.RibbonType.Split(',').Select(name => name.Trim()).Contains(ribbonId))
                     continue;
                 ribbons.Add(ribbon);
+                ribbon.Context = this;
                 foreach (RibbonGroup group in ribbon.Tabs.Where(tab => tabs.Contains(tab.ControlId.OfficeId)).SelectMany(tab => tab.Groups))
                 {
                     var box = new GroupBox { Text = group.Label, Height = 90 };
