@@ -88,10 +88,10 @@ namespace SolmeBex
         /// </summary>
         private void CreateMeetingCallback(ScheduleMeetingResult smr)
         {
-            if (!smr.meeting.status)
+            if (smr?.meeting == null || !smr.meeting.status)
             {
                 string message;
-                if (!H5Result.dicErrorCode.TryGetValue(smr.meeting.errorCode, out message))
+                if (smr?.meeting == null || !H5Result.dicErrorCode.TryGetValue(smr.meeting.errorCode, out message))
                     message = "预约会议失败";
                 AppHelper.getInstance().OpenMessageBox(message);
                 return;

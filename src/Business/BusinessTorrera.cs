@@ -64,13 +64,13 @@ namespace SolmeBex.Business
             {
                 var jsonResult = JsonUtil.toObject(msg.data, typeof(ScheduleMeetingResult)) as ScheduleMeetingResult;
                 var appointmentParam = new AppointmentPARAM();
-                appointmentParam.meetingUrl = jsonResult.shareInfo.shareUrl;
-                appointmentParam.phoneMeetingNum = jsonResult.shareInfo.pstnNumber;
-                appointmentParam.cloudMeetingNum = jsonResult.shareInfo.number;
-                appointmentParam.userName = jsonResult.shareInfo.userName;
+                appointmentParam.meetingUrl = jsonResult?.shareInfo?.shareUrl;
+                appointmentParam.phoneMeetingNum = jsonResult?.shareInfo?.pstnNumber;
+                appointmentParam.cloudMeetingNum = jsonResult?.shareInfo?.number;
+                appointmentParam.userName = jsonResult?.shareInfo?.userName;
 
                 // This fails only when the URL, the cloud number and the phone number are all
-                // empty. The user name is not checked.
+                // empty, as in a reply with no shareInfo. The user name is not checked.
                 if (appointmentParam.IsNullOrEmpty())
                 {
                     AppHelper.getInstance().CloseLoadingFrm(true);
@@ -87,7 +87,7 @@ namespace SolmeBex.Business
                 AppHelper.getInstance().CloseLoadingFrm(true);
                 // The meeting is recorded before the callback runs, so it is already in the list
                 // when the callback looks it up.
-                AddMeetingInfo(jsonResult.meeting.data);
+                AddMeetingInfo(jsonResult?.meeting?.data);
                 //outlook回调函数,创建会议条目
                 if (createMeetingFunc != null)
                 {
@@ -102,8 +102,8 @@ namespace SolmeBex.Business
             {
                 AppHelper.getInstance().CloseLoadingFrm(true);
                 ScheduleMeetingResult jsonResult = JsonUtil.toObject(msg.data, typeof(ScheduleMeetingResult)) as ScheduleMeetingResult;
-                // A reply that cannot be parsed counts as a failure.
-                if (jsonResult != null && jsonResult.meeting.status)
+                // A reply that cannot be parsed, or has no meeting, counts as a failure.
+                if (jsonResult != null && jsonResult.meeting != null && jsonResult.meeting.status)
                 {
                     AppHelper.getInstance().OpenMessageBox("取消会议成功");
                     return;
