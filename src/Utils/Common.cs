@@ -29,8 +29,7 @@ namespace SolmeBex.Utils
         }
 
         /// <summary>
-        /// Returns an empty string when the subkey is missing, or when the value is missing, since
-        /// the null ToString throws and is caught.
+        /// Returns an empty string when the subkey is missing, or when the value is missing.
         /// </summary>
         public static String ReadRegedit(RegistryKey key, string path, string readKey)
         {
@@ -40,7 +39,7 @@ namespace SolmeBex.Utils
                 RegistryKey localKey = key.OpenSubKey(path);
                 if (localKey != null)
                 {
-                    value = localKey.GetValue(readKey).ToString();
+                    value = localKey.GetValue(readKey, string.Empty).ToString();
                     localKey.Close();
                 }
             }
