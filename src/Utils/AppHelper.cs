@@ -62,7 +62,7 @@ namespace SolmeBex.Utils
         {
             try
             {
-                loadingFrm = new LoadingFrm(msg, param);
+                LoadingFrm dialog = loadingFrm = new LoadingFrm(msg, param);
                 // Must be set before ShowDialog, because the Shown handler reads it to start the
                 // timer.
                 loadingFrm.timeOutSeconds = Globals.ThisAddIn.timeOutSeconds;
@@ -73,6 +73,8 @@ namespace SolmeBex.Utils
                 loadingFrm.TimeOutEvent += new Action(TimeOut);
                 loadingFrm.SendDataError += new Action<NamedPipeProtocol>(SendDataError);
                 loadingFrm.ShowDialog();
+                // A closed dialog is not disposed of by itself.
+                dialog.Dispose();
                 log.Info("关闭Outlook插件等待窗口");
             }
             catch (Exception e)

@@ -101,7 +101,7 @@ namespace SolmeBex.Views
 
         private void LoadingFrm_FormClosed(object sender, System.Windows.Forms.FormClosedEventArgs e)
         {
-            this.timer.Stop();
+            this.timer.Dispose();
             this.CloseEvent?.Invoke(this.closeFlag);
         }
         private void LoadingFrm_Load(object sender, System.EventArgs e) { }
