@@ -140,7 +140,7 @@ namespace Microsoft.Office.Tools.Ribbon
 
     /// <summary>
     /// A ribbon of the add-in. The host makes one of each ribbon class per window and keeps those
-    /// whose RibbonType names the window, its Context.
+    /// whose RibbonType names the window, which is then the ribbon's Context.
     /// </summary>
     public class RibbonBase : RibbonComponent
     {
